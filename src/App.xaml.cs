@@ -10,7 +10,7 @@ namespace MobileWebApp
         {
             InitializeComponent();
             // The browser page is the app's only page; back presses are handled inside that page.
-            MainPage = new WebView();
+            MainPage = new Views.WebView();
         }
 
         protected override void OnStart()
