@@ -32,7 +32,7 @@ namespace MobileWebApp.Tests
         static string Run(bool offline, string platform, params string[] lines)
         {
             var start = $"\"{Path.Combine(AppContext.BaseDirectory, "MobileWebApp.Example.dll")}\" {platform}";
-            var process = Process.Start(new ProcessStartInfo(offline ? "unshare" : "dotnet", offline ? "-n dotnet " + start : start)
+            using var process = Process.Start(new ProcessStartInfo(offline ? "unshare" : "dotnet", offline ? "-n dotnet " + start : start)
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
@@ -80,7 +80,7 @@ namespace MobileWebApp.Tests
         public void BackAtHomeAsksFirstAndLeavesOnASecondPressWithinTwoSeconds()
         {
             var asks = "toast (short): Please tap back again if you wish to leave the app\n" + Screen(Home);
-            Assert.Equal(Loads(Home) + asks + "app: leaves\n", Run("back", "back", "back"));
+            Assert.Equal(Loads(Home) + asks + "app: leaves\n", Run("back", "back"));
             Assert.Equal(Loads(Home) + asks + asks, Run("back", "wait", "back"));
         }
 
