@@ -65,9 +65,7 @@ namespace MobileWebApp.Views
 
                                 // Animates to 95% over 1000 ms; Navigated sets the final value
                                 // once the load ends.
-                                uint rate = 1000;
-
-                                await loading.ProgressTo(0.95, rate, Easing.SpringIn);
+                                await loading.ProgressTo(0.95, 1000, Easing.SpringIn);
                             }
                             else
                             {
