@@ -106,7 +106,7 @@ namespace MobileWebApp.Views
                     }
                     else
                     {
-                        if (Device.RuntimePlatform == "Android")
+                        if (Device.RuntimePlatform == Device.Android)
                             Toast.ShortMessage("Please tap back again if you wish to leave the app");
                         backPressed = true;
                         CheckDoubleBackPressed();
